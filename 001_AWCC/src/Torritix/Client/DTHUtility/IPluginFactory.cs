@@ -15,7 +15,7 @@ public interface IPluginFactory
     /// <typeparam name="TPluginType"><see cref="IFrameworkPlugin"/></typeparam>
     /// <param name="pluginResolution">Informs the factory about the plugin resolution preference.</param>
     /// <returns><see cref="IFrameworkPlugin"/></returns>
-    Task<TPluginType?> GetAsync<TPluginType>(PluginResolution pluginResolution)
+    Task<TPluginType?> GetAsync<TPluginType>(PluginResolution pluginResolution = PluginResolution.LocalOnly)
         where TPluginType : IFrameworkPlugin;
 
 
