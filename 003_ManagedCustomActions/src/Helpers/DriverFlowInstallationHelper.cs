@@ -1,5 +1,4 @@
 using System;
-using Cyberel.AWCCPackageEligibility;
 
 namespace ManagedCustomActions.Helpers
 {
@@ -44,7 +43,7 @@ namespace ManagedCustomActions.Helpers
             // The null-conditional only covers a null suite extension; then the parenthesised
             // value is null and calling Equals on it throws. A missing property value throws the
             // same way.
-            return (this._suiteExtension?.Property[PROPERTY_IS_DRIVER_FLOW]).Equals("YES", StringComparison.OrdinalIgnoreCase);
+            return (this._suiteExtension?.get_Property(PROPERTY_IS_DRIVER_FLOW)).Equals("YES", StringComparison.OrdinalIgnoreCase);
         }
 
         //Validate if app aquisition flow has the capabilities to proceed with the installation (If any version of AWCC is pre-installed)
@@ -66,13 +65,13 @@ namespace ManagedCustomActions.Helpers
 
                 // Parsing throws on a missing or malformed value, which lands in the catch and
                 // yields true even though productVer is never compared here.
-                System.Version productVer = new System.Version(this._suiteExtension.Property["ProductVersion"].Trim());
+                System.Version productVer = new System.Version(this._suiteExtension.get_Property("ProductVersion").Trim());
 
                 //Did not consider productVer
                 int result = installedVer.CompareTo(this._appAquisitionNotSupportedLastVersion);
                 // A null property value throws when Equals is called; the catch below then turns
                 // that into a true result.
-                string hdmiOnlyDeviceStatus = this._suiteExtension.Property["DRIVERFLOWMODE_HDMIONLYDEVICECONNECTED"];
+                string hdmiOnlyDeviceStatus = this._suiteExtension.get_Property("DRIVERFLOWMODE_HDMIONLYDEVICECONNECTED");
                 if (result > 0 && hdmiOnlyDeviceStatus.Equals("NO", StringComparison.OrdinalIgnoreCase))
                 {
                     WriteLog($"DriverFlowInstallationHelper.CanProceed >> NO. AWCC Version detected: {installedVer}, \n" +
@@ -103,7 +102,7 @@ namespace ManagedCustomActions.Helpers
                 System.Version installedVer = this._registryHelper.GetInstalledAWCCVersion(this._suiteExtension);
                 if (installedVer != null)
                 {
-                    System.Version productVer = new System.Version(this._suiteExtension.Property["ProductVersion"].Trim());
+                    System.Version productVer = new System.Version(this._suiteExtension.get_Property("ProductVersion").Trim());
                     // Version.CompareTo counts missing build or revision parts as lower, so "6.1"
                     // compares below "6.1.0".
                     int result = installedVer.CompareTo(productVer);
@@ -149,49 +148,49 @@ namespace ManagedCustomActions.Helpers
         private bool ValidateAllPackagesInstalled()
         {
             //Check if all packages are installed using FeatureInstallState Property
-            string awccCorePckgFeatureState = this._suiteExtension.Property["FEATURE[AWCC_core].installState"];
+            string awccCorePckgFeatureState = this._suiteExtension.get_Property("FEATURE[AWCC_core].installState");
             WriteLog("FeatureInstallState >> AWCC_core: " + awccCorePckgFeatureState);
             if (!awccCorePckgFeatureState.Equals("3", StringComparison.OrdinalIgnoreCase))
             {
                 return false;
             }
 
-            string gameLibraryPckgFeatureState = this._suiteExtension.Property["FEATURE[GameLibrary].installState"];
+            string gameLibraryPckgFeatureState = this._suiteExtension.get_Property("FEATURE[GameLibrary].installState");
             WriteLog("FeatureInstallState >> GameLibrary: " + gameLibraryPckgFeatureState);
             if (!gameLibraryPckgFeatureState.Equals("3", StringComparison.OrdinalIgnoreCase))
             {
                 return false;
             }
 
-            string fxPckgFeatureState = this._suiteExtension.Property["FEATURE[FX].installState"];
+            string fxPckgFeatureState = this._suiteExtension.get_Property("FEATURE[FX].installState");
             WriteLog("FeatureInstallState >> FX: " + fxPckgFeatureState);
             if (!fxPckgFeatureState.Equals("3", StringComparison.OrdinalIgnoreCase))
             {
                 return false;
             }
 
-            string ocPckgFeatureState = this._suiteExtension.Property["FEATURE[OC].installState"];
+            string ocPckgFeatureState = this._suiteExtension.get_Property("FEATURE[OC].installState");
             WriteLog("FeatureInstallState >> OC: " + ocPckgFeatureState);
             if (!ocPckgFeatureState.Equals("3", StringComparison.OrdinalIgnoreCase))
             {
                 return false;
             }
 
-            string dcsPckgFeatureState = this._suiteExtension.Property["FEATURE[TorritixCoreService].installState"];
+            string dcsPckgFeatureState = this._suiteExtension.get_Property("FEATURE[TorritixCoreService].installState");
             WriteLog("FeatureInstallState >> TorritixCoreService: " + dcsPckgFeatureState);
             if (!dcsPckgFeatureState.Equals("3", StringComparison.OrdinalIgnoreCase))
             {
                 return false;
             }
 
-            string displayPckgFeatureState = this._suiteExtension.Property["FEATURE[Display].installState"];
+            string displayPckgFeatureState = this._suiteExtension.get_Property("FEATURE[Display].installState");
             WriteLog("FeatureInstallState >> Display: " + displayPckgFeatureState);
             if (!displayPckgFeatureState.Equals("3", StringComparison.OrdinalIgnoreCase))
             {
                 return false;
             }
 
-            string peripheralPckgFeatureState = this._suiteExtension.Property["FEATURE[Peripheral].installState"];
+            string peripheralPckgFeatureState = this._suiteExtension.get_Property("FEATURE[Peripheral].installState");
             WriteLog("FeatureInstallState >> Peripheral: " + peripheralPckgFeatureState);
             if (!peripheralPckgFeatureState.Equals("3", StringComparison.OrdinalIgnoreCase))
             {
@@ -232,12 +231,12 @@ namespace ManagedCustomActions.Helpers
             uint launchUserConsent = awNotificationUtilityHelper.Launch(this._suiteExtension);
             switch (launchUserConsent)
             {
-                case (uint)ErrorCodes.UserConsentExitCode.Accepted:
+                case (uint)ToastNotificationExitType.Allowed:
                     WriteLog($"DriverFlowInstallationHelper.ValidateUserConsentForInstallation >> Exit code: {launchUserConsent}, Driver Flow will continue installation (Allowed).");
                     return true;
                 // Only an explicit decline is stored, so a later run skips the dialog. Timeouts
                 // and unknown codes leave no record, and the user is asked again next time.
-                case (uint)ErrorCodes.UserConsentExitCode.Declined:
+                case (uint)ToastNotificationExitType.Declined:
                     //Store registry key for not asking user for installation consent for the next time installation is run
                     this._registryHelper.WriteRegistryKey(AWCC_INSTALL_KEY, AWCCUSERCONSENTREGISTRYKEY, "YES");
                     awNotificationUtilityHelper.Uninstall(_suiteExtension);
@@ -245,7 +244,7 @@ namespace ManagedCustomActions.Helpers
                     return false;
                 // The notification utility is removed on every non-accepted outcome; after
                 // acceptance it stays installed.
-                case (uint)ErrorCodes.UserConsentExitCode.TimeOut:
+                case (uint)ToastNotificationExitType.Timeout:
                     awNotificationUtilityHelper.Uninstall(_suiteExtension);
                     WriteLog($"DriverFlowInstallationHelper.ValidateUserConsentForInstallation >> Exit code: {launchUserConsent}, Driver flow will abort as user consent result: (Timeout).");
                     return false;

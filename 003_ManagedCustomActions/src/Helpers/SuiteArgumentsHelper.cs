@@ -6,7 +6,7 @@ namespace ManagedCustomActions.Helpers
     /// Rewrites ISFeatureInstall for silent installs whose feature list is one of the known
     /// incomplete selections, so the full feature set gets installed.
     /// </summary>
-    public class SuiteArgumentsHelper
+    public class SuiteArgumentsHelper : ISuiteArgumentsHelper
     {
         private const string PROPERTY_SILENT_INSTALL = "ISSilentInstall";
         private const string PROPERTY_FEATURE_INSTALL = "ISFeatureInstall";

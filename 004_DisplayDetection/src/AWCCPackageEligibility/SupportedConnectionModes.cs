@@ -1,0 +1,7 @@
+namespace AWCCPackageEligibility
+{
+    public enum SupportedConnectionModes
+    {
+        DockOrUSB
+    }
+}
