@@ -82,12 +82,13 @@ namespace IMSilentUpdate
                     waitCount++;
                 }
 
-                // The log exists only after the agent starts, so any error before this point is
-                // dropped because WriteLog and WriteLogError skip a null log.
+                // The log is made once the agent has started; when starting fails, the catch below
+                // makes it from the agent so that the error is still written.
                 _agentLog = _agent.CreateLog("IMUnifiedAgent");
             }
             catch (Exception ex)
             {
+                _agentLog ??= _agent?.CreateLog("IMUnifiedAgent");
                 WriteLogError(ex, "Error occurred trying to start Unified Agent");
             }
 
@@ -120,10 +121,6 @@ namespace IMSilentUpdate
 
                 await _updateService.IsAWCCPackageManagerUpdateAvailable(true);
 
-                // Reached only after a successful check; on timeout, error or a missing plugin the
-                // agent is left running.
-                _agent.StopThread();
-
             }
             catch (TimeoutException tex)
             {
@@ -132,6 +129,11 @@ namespace IMSilentUpdate
             catch (Exception ex)
             {
                 WriteLogError(ex, "Error occurred trying to launch Toast Notification message pop-up");
+            }
+            finally
+            {
+                // The agent is stopped after the check, and also on timeout, error or a missing plugin.
+                _agent?.StopThread();
             }
         }
         /// <summary>

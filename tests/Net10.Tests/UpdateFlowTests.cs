@@ -20,9 +20,12 @@ public abstract class AbstractTestPlugin : ITestPlugin;
 
 public class UpdateFlowTests
 {
-    [Fact]
-    public void Initialize_ChecksForUpdateThroughPluginAndStopsAgent()
+    [Theory]
+    [InlineData("plugins", "installed 6.1.0.0, latest 6.2.0.0: update available")]
+    [InlineData("missing-folder", "Update service plugin not found; skipping update check.")]
+    public void Initialize_ChecksForUpdateThroughPluginAndStopsAgent(string pluginsFolder, string expected)
     {
+        Environment.SetEnvironmentVariable("TORRITIX_AGENT_PLUGINS", Path.Combine(AppContext.BaseDirectory, pluginsFolder));
         var serverFile = Path.GetTempFileName();
         File.WriteAllLines(serverFile, ["installed=6.1.0.0", "latest=6.2.0.0"]);
         Environment.SetEnvironmentVariable("AWCC_UPDATE_SERVER_FILE", serverFile);
@@ -33,7 +36,7 @@ public class UpdateFlowTests
 
         string Output() { lock (Console.Out) return output.ToString(); }
         Assert.True(SpinWait.SpinUntil(() => Output().Contains("agent stopped"), TimeSpan.FromSeconds(60)), Output());
-        Assert.Contains("installed 6.1.0.0, latest 6.2.0.0: update available", Output());
+        Assert.Contains(expected, Output());
     }
 
     [Fact]

@@ -109,9 +109,8 @@ namespace DisplayDetection
 
                     if (array.Length > 1)
                     {
-                        // Dictionary.Add throws on a duplicate key; two monitors with the same id
-                        // segment reach the outer catch and end the scan early.
-                        dictionary.Add(array[1], text);
+                        // Monitors with the same id segment share one entry, and the scan goes on.
+                        dictionary[array[1]] = text;
                     }
                 }
             }

@@ -76,8 +76,8 @@ namespace DisplayDetection
         }
 
         /// <summary>
-        /// Returns the empty-result string from the table when there is no text or the marker is
-        /// absent; otherwise decodes the 26 hex characters that follow the marker.
+        /// Returns the empty-result string from the table when there is no text, the marker is
+        /// absent or fewer than 26 hex characters follow it; otherwise decodes those 26 characters.
         /// </summary>
         public string ExtractSerial()
         {
@@ -93,9 +93,8 @@ namespace DisplayDetection
                 return StringTable.GetString1();
             }
 
-            // Substring throws ArgumentOutOfRangeException if fewer than 26 characters follow the
-            // marker; callers see that exception, not the empty result.
-            var text = ReadSerialText().Substring(num + nameMarker.Length, 26);
+            // Fewer than 26 characters after the marker leave the text empty, giving the empty result.
+            var text = ReadSerialText().Length - num - nameMarker.Length < 26 ? string.Empty : ReadSerialText().Substring(num + nameMarker.Length, 26);
 
             if (string.IsNullOrEmpty(text))
             {
