@@ -25,17 +25,17 @@ namespace IMSilentUpdate
         {
             // Runs synchronously and swallows its own errors, so the plugin lookup below still
             // runs even when the agent failed to start.
-            StartSugAgent();
+            StartUnifiedAgent();
             // Fire-and-forget async; host can call Initialize synchronously
             _ = Task.Run(InitializeToastNotificationServiceAsync);
         }
 
-        private void StartSugAgent()
+        private void StartUnifiedAgent()
         {
             try
             {
                 byte[] certByte = new byte[] { 0xC3, 0x89, 0x1C, 0x73, 0xD0, 0xDF, 0x95, 0x27, 0xA2, 0xBC, 0x75, 0xCD, 0x81, 0xAC, 0xC6, 0x12, 0x78, 0x59, 0x57, 0xEF }; //DCF.cert 
-                byte[][] resultHolder = new byte[][] { certByte };
+                byte[][] validCertificateHashes = new byte[][] { certByte };
 
 
                 //* Get Current Assembly 
@@ -51,7 +51,7 @@ namespace IMSilentUpdate
                     UserProcessMutexGuid = mutex,
                     AllowUnelevatedExecution = true,
                     LogPrefixName = "IMSilentUpdate",
-                    ValidCertificateHashes = resultHolder
+                    ValidCertificateHashes = validCertificateHashes
 
                 };
 
@@ -62,7 +62,7 @@ namespace IMSilentUpdate
                 var waitCount = 0;
                 while (!execute)
                 {
-                    if (_agent!.State.Equals(Torritix.Client.Framework.Interfaces.AgentState.Started))
+                    if (_agent.State.Equals(Torritix.Client.Framework.Interfaces.AgentState.Started))
                     {
                         execute = true;
                     }
