@@ -56,8 +56,8 @@ namespace DisplayDetection
             {
                 // The WMI path is built from a table format string filled with the local machine
                 // name.
-                var sandboxSecurityObject = new ManagementClass(string.Format(StringTable.GetString6(), Environment.MachineName));
-                IEnumerable<ManagementObject> enumerable = sandboxSecurityObject.GetInstances().OfType<ManagementObject>();
+                var monitorClass = new ManagementClass(string.Format(StringTable.GetString6(), Environment.MachineName));
+                IEnumerable<ManagementObject> enumerable = monitorClass.GetInstances().OfType<ManagementObject>();
 
                 foreach (ManagementObject managementObject in enumerable)
                 {
@@ -68,7 +68,7 @@ namespace DisplayDetection
 
                     // This property value is later split on backslashes, and only its second
                     // segment is used as the dictionary key.
-                    string hdrStatus = (string)managementObject.GetPropertyValue(StringTable.GetString7());
+                    string devicePath = (string)managementObject.GetPropertyValue(StringTable.GetString7());
                     var reader = new DisplaySerialReader();
 
                     // A failing method call for one monitor is logged and skipped, so the loop
@@ -87,25 +87,24 @@ namespace DisplayDetection
 
                             if (managementBaseObject != null)
                             {
-                                byte[] obj = (byte[])managementBaseObject[StringTable.GetString10()];
+                                byte[] bytes = (byte[])managementBaseObject[StringTable.GetString10()];
 
-                                if (obj != null)
+                                if (bytes != null)
                                 {
-                                    reader.AddBytes(obj);
+                                    reader.AddBytes(bytes);
                                 }
                             }
                         }
                     }
-                    catch (Exception exception1)
+                    catch (Exception exception)
                     {
-                        var exception = exception1;
                         Console.WriteLine(StringTable.GetString11() + exception);
                     }
 
                     // With no bytes read, ExtractSerial returns the table's empty-result string,
                     // so the monitor is still listed under that value.
                     string text = reader.ExtractSerial();
-                    string[] array = hdrStatus.Split('\\');
+                    string[] array = devicePath.Split('\\');
 
                     if (array.Length > 1)
                     {
@@ -114,9 +113,8 @@ namespace DisplayDetection
                     }
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                var exception = exception2;
                 Console.WriteLine(StringTable.GetString12() + exception);
             }
 
@@ -129,34 +127,32 @@ namespace DisplayDetection
         /// </summary>
         public static KeyValuePair<string, string> QueryDisplayName(AdapterLuid adapterId, uint targetId)
         {
-            var desiredPeripheral = default(TargetDeviceName);
+            var deviceName = default(TargetDeviceName);
             // The API reads Size from the header and rejects the request unless it matches the
             // full structure.
-            desiredPeripheral.Header.Size = (uint)Marshal.SizeOf(typeof(TargetDeviceName));
-            desiredPeripheral.Header.AdapterId = adapterId;
-            desiredPeripheral.Header.Id = targetId;
-            desiredPeripheral.Header.Type = DeviceInfoType.TargetName;
-            TargetDeviceName deviceInfoSet = desiredPeripheral;
+            deviceName.Header.Size = (uint)Marshal.SizeOf(typeof(TargetDeviceName));
+            deviceName.Header.AdapterId = adapterId;
+            deviceName.Header.Id = targetId;
+            deviceName.Header.Type = DeviceInfoType.TargetName;
 
-            int error = DisplayConfigGetDeviceInfo(ref deviceInfoSet);
+            int error = DisplayConfigGetDeviceInfo(ref deviceName);
 
             // Any nonzero return code is raised as DisplayQueryException carrying that code.
-            if (error != 0)
+            if (error != NoError)
             {
                 throw new DisplayQueryException(StringTable.GetString13() + error);
             }
 
-            var separator = new[] { '#' };
-            string[] array = deviceInfoSet.MonitorDevicePath.Split(separator);
+            string[] array = deviceName.MonitorDevicePath.Split('#');
 
             if (array.Length > 1)
             {
-                return new KeyValuePair<string, string>(array[1], deviceInfoSet.MonitorFriendlyDeviceName);
+                return new KeyValuePair<string, string>(array[1], deviceName.MonitorFriendlyDeviceName);
             }
 
             // A device path without a '#' also raises DisplayQueryException, with the path in the
             // message.
-            throw new DisplayQueryException(StringTable.GetString13() + deviceInfoSet.MonitorDevicePath);
+            throw new DisplayQueryException(StringTable.GetString13() + deviceName.MonitorDevicePath);
         }
 
         /// <summary>
