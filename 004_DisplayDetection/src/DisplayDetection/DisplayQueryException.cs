@@ -11,8 +11,8 @@ namespace DisplayDetection
         public DisplayQueryException(string message) : base(message) { }
         protected DisplayQueryException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
         public DisplayQueryException(string message, Exception innerException) : base(message, innerException) { }
-        public DisplayQueryException(string message, byte? offset) : base(message)
-        { SetErrorCode(offset); }
+        public DisplayQueryException(string message, byte? errorCode) : base(message)
+        { SetErrorCode(errorCode); }
         /// <summary>
         /// Message reads the code through this getter, so overriding it changes Message too.
         /// </summary>
@@ -23,6 +23,6 @@ namespace DisplayDetection
         /// code as argument 0 and that text as argument 1.
         /// </summary>
         public override string Message
-            => !GetErrorCode().HasValue ? base.Message : string.Format(StringTable.GetString5(), (object)GetErrorCode(), (object)base.Message);
+            => !GetErrorCode().HasValue ? base.Message : string.Format(StringTable.GetString5(), GetErrorCode(), base.Message);
     }
 }
