@@ -55,12 +55,12 @@ namespace DisplayDetection
                 return;
             }
 
-            int num = 0;
+            int index = 0;
 
-            while (num < bytes.Length)
+            while (index < bytes.Length)
             {
-                buffer.Add(bytes[num]);
-                num++;
+                buffer.Add(bytes[index]);
+                index++;
             }
 
             // The hex text is rebuilt from the whole buffer each time, so the stored text always
@@ -86,15 +86,15 @@ namespace DisplayDetection
                 return StringTable.GetString1();
             }
 
-            int num = ReadSerialText().IndexOf(nameMarker);
+            int markerIndex = ReadSerialText().IndexOf(nameMarker);
 
-            if (num == -1)
+            if (markerIndex == -1)
             {
                 return StringTable.GetString1();
             }
 
             // Fewer than 26 characters after the marker leave the text empty, giving the empty result.
-            var text = ReadSerialText().Length - num - nameMarker.Length < 26 ? string.Empty : ReadSerialText().Substring(num + nameMarker.Length, 26);
+            var text = ReadSerialText().Length - markerIndex - nameMarker.Length < 26 ? string.Empty : ReadSerialText().Substring(markerIndex + nameMarker.Length, 26);
 
             if (string.IsNullOrEmpty(text))
             {
@@ -115,27 +115,25 @@ namespace DisplayDetection
             byte[] bytes = list.ToArray();
             var sb = new System.Text.StringBuilder();
 
-            string text2 = System.Text.Encoding.ASCII.GetString(bytes);
+            string asciiText = System.Text.Encoding.ASCII.GetString(bytes);
 
-            if (!string.IsNullOrEmpty(text2))
+            if (!string.IsNullOrEmpty(asciiText))
             {
-                for (int j = 0; j < text2.Length; j++)
+                for (int j = 0; j < asciiText.Length; j++)
                 {
-                    char c2 = text2[j];
+                    char c = asciiText[j];
 
                     // Keeps only characters with code 48 ('0') or above, which drops the zero
                     // padding from the step above and control or space characters such as line
                     // feeds and blanks.
-                    if (Convert.ToInt32(c2) >= 48)
+                    if (Convert.ToInt32(c) >= 48)
                     {
-                        sb.Append(c2);
+                        sb.Append(c);
                     }
                 }
             }
 
-            var result = sb.ToString();
-
-            return result;
+            return sb.ToString();
         }
     }
 }

@@ -50,7 +50,7 @@ namespace PackageEligibilityFXDisplay002
                 connectedDevices = DisplayInfo.GetConnectedDevices();
             }
 
-            return ConnectionModeCatalog.ConnectionModes.Where(IsModeSupported).ToDictionary((KeyValuePair<string, SupportedConnectionModes> pair) => pair.Key, (KeyValuePair<string, SupportedConnectionModes> pair) => pair.Value);
+            return ConnectionModeCatalog.ConnectionModes.Where(IsModeSupported).ToDictionary(pair => pair.Key, pair => pair.Value);
         }
 
         /// <summary>
